@@ -1,0 +1,79 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>The player's typed commands: wait, click, mouse, key, button, show, quit.</summary>
+public static class Commands
+{
+    public static void Execute(string line, TextWriter output)
+    {
+        string[] w = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        string[] xz = w.Length > 1 ? w[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+        float x = 0, z = 0;
+        bool point = xz.Length == 2 && Number(xz[0], out x) && Number(xz[1], out z);
+        switch (w.Length == 0 ? "" : w[0])
+        {
+            case "wait" when xz.Length == 1 && Number(xz[0], out float seconds) && seconds >= 0:
+                World.Run(seconds);
+                return;
+            case "click" when point:
+                EngineHost.SetMouse(x, z);
+                EngineHost.HoldFire1();
+                EngineHost.Step(World.Frame);
+                return;
+            case "mouse" when point:
+                EngineHost.SetMouse(x, z);
+                return;
+            case "key" when xz.Length == 1 && Enum.TryParse(xz[0], out KeyCode key):
+                EngineHost.Press(key);
+                EngineHost.Step(World.Frame);
+                return;
+            case "button" when w.Length == 2:
+                Button button = GameObject.Find(w[1])?.GetComponent<Button>();
+                if (button == null || !button.enabled || !button.interactable)
+                {
+                    output.WriteLine("no active, interactable button at " + w[1]);
+                    return;
+                }
+                EngineHost.PointAtUI();
+                button.onClick.Invoke();
+                EngineHost.Step(World.Frame);
+                return;
+            case "show" when w.Length == 1:
+                Show(output);
+                return;
+            case "quit" when w.Length == 1:
+                Application.Quit();
+                return;
+        }
+        output.WriteLine("unknown command: " + line.Trim() + " (wait S, click X Z, mouse X Z, key K, button PATH, show, quit)");
+    }
+
+    static bool Number(string s, out float value)
+    {
+        return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+    }
+
+    static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
+
+    /// <summary>The screen as text: the scene, the texts, the sliders, and the player, enemies
+    /// and resources with their positions.</summary>
+    public static void Show(TextWriter output)
+    {
+        output.WriteLine("scene " + EngineHost.SceneName);
+        var live = EngineHost.SceneObjects.Where(o => o.activeInHierarchy).ToList();
+        foreach (GameObject o in live)
+        {
+            Text text = o.GetComponent<Text>();
+            if (text != null && text.enabled) output.WriteLine("text " + Path(o.transform) + ": " + text.text);
+            Slider slider = o.GetComponent<Slider>();
+            if (slider != null) output.WriteLine(FormattableString.Invariant($"slider {Path(o.transform)}: {slider.value:0.#}/{slider.maxValue:0.#}"));
+        }
+        foreach (GameObject o in live)
+            if (o.CompareTag("Player") || o.CompareTag("Ennemy") || o.CompareTag("Ressource"))
+                output.WriteLine(o.tag.ToLowerInvariant() + " " + o.name + " at " + o.transform.position);
+    }
+}
