@@ -68,7 +68,7 @@ public static class Commands
         foreach (GameObject o in live)
         {
             Text text = o.GetComponent<Text>();
-            if (text != null && text.enabled) output.WriteLine("text " + Path(o.transform) + ": " + text.text);
+            if (text != null && text.enabled) output.WriteLine("text " + Path(o.transform) + ": " + text.text.Trim().Replace("\n", " | "));
             Slider slider = o.GetComponent<Slider>();
             if (slider != null) output.WriteLine(FormattableString.Invariant($"slider {Path(o.transform)}: {slider.value:0.#}/{slider.maxValue:0.#}"));
         }

@@ -52,7 +52,7 @@ public static class World
     public static GameObject Make(string name, GameObject parent, params Type[] components)
     {
         var go = new GameObject(name, components);
-        if (parent != null) { go.transform.SetParent(parent.transform); go.layer = parent.layer; }
+        if (parent != null) { go.transform.SetParent(parent.transform); go.transform.localPosition = Vector3.zero; go.layer = parent.layer; }
         return go;
     }
 
@@ -445,7 +445,7 @@ public static class World
         var resources = Make("RessourceSpawnGlobal", null, typeof(ressourceSpawnGlobal)).GetComponent<ressourceSpawnGlobal>();
         resources.minRandSpawnWoodZone = resources.minRandSpawnStoneZone = 3;
         resources.maxRandSpawnWoodZone = resources.maxRandSpawnStoneZone = 6;
-        foreach (var (name, node, x) in new[] { ("WoodZone", wood, 25f), ("StoneZone", stone, -25f) })
+        foreach (var (name, node, x) in new[] { ("WoodZone", wood, 18f), ("StoneZone", stone, -18f) })
         {
             GameObject spawner = Make("Spawner", Make(name, resources.gameObject), typeof(ressourceSpawn)).At(x, 0, -5);
             spawner.transform.localScale = new Vector3(10, 1, 10);
@@ -467,7 +467,7 @@ public static class World
         boss.GetComponent<BoxCollider>().size = new Vector3(2, 2, 2);
         boss.GetComponent<NavMeshAgent>().speed = 5;
         boss.GetComponent<bossEntity>().spawner = add;
-        Set(boss.GetComponent<bossEntity>(), "lifeMax", 300f);
+        Set(boss.GetComponent<bossEntity>(), "lifeMax", 90f);
         GameObject range = Make("BossRange", boss, typeof(bossAttack));
         Trigger<CapsuleCollider>(range).radius = 12;
         range.GetComponent<bossAttack>().attackSound = Sounds(range, 3);

@@ -39,9 +39,10 @@ namespace UnityEngine
         /// Awake. A path makes Resources.Load find it.</summary>
         public static GameObject MakePrefab(string path, Func<GameObject> build)
         {
+            bool outer = buildingPrefab;
             buildingPrefab = true;
             GameObject go;
-            try { go = build(); } finally { buildingPrefab = false; }
+            try { go = build(); } finally { buildingPrefab = outer; }
             if (path != null) prefabs[path] = go;
             return go;
         }
@@ -196,7 +197,7 @@ namespace UnityEngine
             for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && Keeps(f.FieldType))
-                        f.SetValue(to, CopyValue(f.GetValue(from), map));
+                        f.SetValue(to, CopyValue(f.GetValue(from) ?? Empty(f.FieldType), map));
         }
 
         static bool Keeps(Type t)
@@ -205,6 +206,14 @@ namespace UnityEngine
             if (t.IsArray) return Keeps(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Keeps(t.GetGenericArguments()[0]);
             return t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System");
+        }
+
+        /// <summary>Unity's serializer never leaves a list, array or plain serializable class
+        /// null: it makes an empty one.</summary>
+        static object Empty(Type t)
+        {
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            return typeof(Object).IsAssignableFrom(t) || t == typeof(string) ? null : Activator.CreateInstance(t);
         }
 
         static object CopyValue(object value, Dictionary<Object, Object> map)
@@ -287,7 +296,7 @@ namespace UnityEngine
             MethodInfo m = FindMethod(b.GetType(), message);
             if (m == null) return;
             try { m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { argument }); }
-            catch (TargetInvocationException e) { Report(e.InnerException); }
+            catch (TargetInvocationException e) { Report(e.InnerException, b); }
         }
 
         internal static void Broadcast(string message)
@@ -295,10 +304,10 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Behaviours()) Send(b, message, null);
         }
 
-        static void Report(Exception e)
+        static void Report(Exception e, Object context = null)
         {
-            Errors.Add(e.ToString());
-            Console.Error.WriteLine(e);
+            Errors.Add((context ? context.name + ": " : "") + e);
+            Console.Error.WriteLine(Errors[Errors.Count - 1]);
         }
 
         internal static Coroutine StartRoutine(MonoBehaviour owner, System.Collections.IEnumerator routine, string name)
