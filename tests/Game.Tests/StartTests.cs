@@ -23,7 +23,7 @@ public class StartTests : GameTest
         string screen = Do("show");
         Assert.Contains("scene Village", screen);
         Assert.Contains("slider UiPlayer/Life: 200/200", screen);
-        Assert.Contains("text UiPlayer/Life/Current: 200 ", screen);
+        Assert.Contains("text UiPlayer/Life/Current: 200", screen);
         Assert.Contains("player Player at (0.0, 0.0, 0.0)", screen);
         Assert.NotNull(GameObject.Find("PlayerCamera"));
         Assert.NotNull(GameObject.Find("Menu"));
