@@ -39,8 +39,8 @@ public class buildEntity : MonoBehaviour {
 	}
 	public void RepairBuild(GameObject player) {
 		playerInventory all_inventory = player.GetComponent<playerInventory>();
-		// Strictly greater: a player holding exactly the required amount cannot repair.
-		if (all_inventory.GetNumberItem (typeRessource[0]) > numberRessource [0]) {
+		// Holding exactly the required amount is enough, as for the booths' Buy.
+		if (all_inventory.GetNumberItem (typeRessource[0]) >= numberRessource [0]) {
 			gameObject.transform.GetChild (0).GetComponent<MeshRenderer> ().enabled = true;
 			reBuild.Play ();
 			all_inventory.AddItem (typeRessource [0], -numberRessource [0]);
@@ -61,8 +61,8 @@ public class buildEntity : MonoBehaviour {
 			player.gameObject.GetComponent<playerControl> ().checkUI = true;
 			DisplayHud ();
 			instanceHud.transform.GetChild (0).GetChild (1).GetComponent<Text> ().text = numberRessource [0] + " " + typeRessource [0];
-			// A new listener is added on every entry, so repeated entries stack listeners and one
-			// click can call RepairBuild several times.
+			// The listener of an earlier entry is dropped first, so one click repairs once.
+			instanceHud.transform.GetChild (1).GetComponent<Button> ().onClick.RemoveAllListeners ();
 			instanceHud.transform.GetChild (1).GetComponent<Button> ().onClick.AddListener (delegate {
 				RepairBuild (player.gameObject);
 			});

@@ -77,8 +77,11 @@ public class playerArmor : MonoBehaviour {
             // Reflects 10% plus 5% per level whatever the attack type. Level 2 and 40 damage gives
             // 20*40/100 = 8.
             int total = (10 + (armor[classChoose].ListSpell[id].Level * 5)) * dommage / 100;
-            // Assumes the attacker has ennemyEntity. A boss passed here gets no reflected damage.
-            entity.GetComponent<ennemyEntity>().setRangeDommage(total, this.gameObject);
+            // The boss carries bossEntity in place of ennemyEntity, told apart by name as in OnTriggerEnter.
+            if (entity.name != "Boss")
+                entity.GetComponent<ennemyEntity>().setRangeDommage(total, this.gameObject);
+            else
+                entity.GetComponent<bossEntity>().setRangeDommage(total, this.gameObject);
         }
 	}
 	//void StockDommage  (id = 3)

@@ -108,7 +108,10 @@ public class playerBoots : MonoBehaviour {
 			for (int i = 0; i < ennemy.Count; i++) {
 				//Si l'ennemy existe encore
 				if (ennemy [i]) {
-					ennemy [i].GetComponent<ennemyEntity> ().setRangeDommage (boots [classChoose].ListSpell [0].Level*boostDommageAura, gameObject.GetComponentInParent<playerEntity> ().gameObject);
+					if (ennemy [i].name != "Boss")
+						ennemy [i].GetComponent<ennemyEntity> ().setRangeDommage (boots [classChoose].ListSpell [0].Level*boostDommageAura, gameObject.GetComponentInParent<playerEntity> ().gameObject);
+					else
+						ennemy [i].GetComponent<bossEntity> ().setRangeDommage (boots [classChoose].ListSpell [0].Level*boostDommageAura, gameObject.GetComponentInParent<playerEntity> ().gameObject);
 				} else {
 					ennemy.RemoveAt (i);
 					--i;

@@ -416,6 +416,9 @@ public class playerEntity : MonoBehaviour
 
 
 
+        // Boots slot 3 may dodge the hit entirely.
+        if (transform.GetChild(2).GetComponent<playerBoots>().EsquiveDommage(type_attack))
+            return;
         dommage = GetComponent<playerArmor>().CalculateDommage(dommage, entity, type_attack);
 
 

@@ -25,6 +25,33 @@ public abstract class GameTest : IDisposable
         return output.ToString();
     }
 
+    /// <summary>Clicks the ground at (x, z) and waits for the walk.</summary>
+    protected static void WalkTo(float x, float z, float seconds = 2)
+    {
+        Do(FormattableString.Invariant($"click {x} {z}"), FormattableString.Invariant($"wait {seconds}"));
+    }
+
+    /// <summary>Walks into a gear booth, repairs it and stays inside.</summary>
+    protected static void RepairBooth(int gear)
+    {
+        WalkTo(World.BoothPlaces[gear].x, World.BoothPlaces[gear].z);
+        Do("button RepairHud(Clone)/Repair");
+    }
+
+    /// <summary>The Buy button of a booth's slot, for class 0 and an element page.</summary>
+    protected static string Buy(string stuff, int slot, string element = "Neutre")
+    {
+        return "button Hud" + stuff + "/Panels/Warrior/Elements/Pages/" + element + "/Slot" + slot + "/Buy/Button";
+    }
+
+    /// <summary>Takes the teleporter to the dungeon and walks up to the boss.</summary>
+    protected static GameObject FaceTheBoss()
+    {
+        WalkTo(0, -25, 3);
+        WalkTo(0, 22);
+        return GameObject.Find("Boss");
+    }
+
     protected static GameObject Player { get { return GameObject.Find("Player"); } }
     protected static T Of<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
     protected static int Bag(string item) { return Player.GetComponent<playerInventory>().GetNumberItem(item); }
