@@ -13,7 +13,11 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
 
-    protected GameTest() { World.Start(prefs); }
+    protected GameTest()
+    {
+        UnityEngine.Random.InitState(7);
+        World.Start(prefs);
+    }
 
     public void Dispose() { File.Delete(prefs); }
 
@@ -50,6 +54,21 @@ public abstract class GameTest : IDisposable
         WalkTo(0, -25, 3);
         WalkTo(0, 22);
         return GameObject.Find("Boss");
+    }
+
+    /// <summary>Takes the teleporter to the timed level.</summary>
+    protected static void EnterLevel()
+    {
+        WalkTo(-20, -15, 1.2f);
+        Assert.Equal("Lvl1", EngineHost.SceneName);
+    }
+
+    /// <summary>The live objects with that tag, nearest the player first.</summary>
+    protected static GameObject[] Tagged(string tag)
+    {
+        Vector3 p = Player.transform.position;
+        return EngineHost.SceneObjects.Where(o => o.activeInHierarchy && o.CompareTag(tag))
+            .OrderBy(o => Vector3.Distance(o.transform.position, p)).ToArray();
     }
 
     protected static GameObject Player { get { return GameObject.Find("Player"); } }

@@ -1,0 +1,66 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.AI;
+using Xunit;
+
+public class LevelTests : GameTest
+{
+    [Fact]
+    public void ClickingANodeWalksThereAndHarvestsIt()
+    {
+        EnterLevel();
+        Do("wait 1");
+        GameObject node = Tagged("Ressource").First(o => o.GetComponent<ressourceEntity>().ressource == "Wood");
+        int before = Bag("Wood");
+        Vector3 at = node.transform.position;
+        Do(FormattableString($"click {at.x} {at.z}"), "wait 1.5");
+        Assert.Equal(before + 20, Bag("Wood"));
+        Assert.False(Player.GetComponent<playerControl>().ActifInput);
+        Assert.False(node.GetComponent<CapsuleCollider>().enabled);
+        Do("wait 1.6");
+        Assert.Contains("text UiPlayer/Row(Clone)/Text: Wood: " + (before + 20), Do("show"));
+        Assert.False(node.transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(Player.GetComponent<playerControl>().ActifInput);
+        Do("wait 10");
+        Assert.True(node.transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(node.GetComponent<CapsuleCollider>().enabled);
+        NoErrors();
+    }
+
+    static string FormattableString(System.FormattableString s) { return System.FormattableString.Invariant(s); }
+
+    [Fact]
+    public void SpawnersFillTheirZonesWhileThePlayerIsNear()
+    {
+        EnterLevel();
+        Do("wait 12");
+        var zone = GameObject.Find("EnnemySpawnGlobal/Zone1").GetComponent<ennemySpawn>();
+        var near = Tagged("Ennemy").Where(e => e.transform.position.z > 10).ToArray();
+        Assert.Equal(zone.nombreMax, near.Length);
+        var colours = new System.Collections.Generic.Dictionary<string, Color>
+            { { "Neutre", Color.white }, { "Fire", Color.red }, { "Thunder", Color.yellow }, { "Ice", Color.blue } };
+        foreach (GameObject e in near)
+        {
+            Assert.Equal(1, e.GetComponent<ennemyEntity>().Level);
+            Assert.Equal(colours[e.GetComponent<ennemyEntity>().Type], e.GetComponent<SpriteRenderer>().color);
+        }
+        var wood = GameObject.Find("RessourceSpawnGlobal/WoodZone/Spawner").GetComponent<ressourceSpawn>();
+        Assert.Equal(wood.nombreMax, Tagged("Ressource").Count(o => o.name == "Wood(Clone)"));
+        Assert.DoesNotContain(Tagged("Ennemy"), e => e.transform.position.z > 55);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheLevelCountsDownThenSendsThePlayerHome()
+    {
+        EnterLevel();
+        Assert.Equal(new Vector3(0, 0, 0), Player.transform.position);
+        Do("wait 1");
+        Assert.Contains("text Panel-time/Text: Temps avant la fin: 90", Do("show"));
+        Do("wait 50");
+        Assert.Contains("Temps avant la fin: 40", Do("show"));
+        Do("wait 40");
+        Assert.Equal("Village", EngineHost.SceneName);
+        Assert.Equal(200, Player.GetComponent<playerEntity>().Currentlife);
+    }
+}
