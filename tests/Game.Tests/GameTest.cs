@@ -52,7 +52,7 @@ public abstract class GameTest : IDisposable
     protected static GameObject FaceTheBoss()
     {
         WalkTo(0, -25, 3);
-        WalkTo(0, 22);
+        WalkTo(0, 19);
         return GameObject.Find("Boss");
     }
 
