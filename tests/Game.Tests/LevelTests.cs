@@ -63,4 +63,25 @@ public class LevelTests : GameTest
         Assert.Equal("Village", EngineHost.SceneName);
         Assert.Equal(200, Player.GetComponent<playerEntity>().Currentlife);
     }
+
+    [Fact]
+    public void SpawnKindAndElementFollowTheCumulativePercentages()
+    {
+        EnterLevel();
+        var zone = GameObject.Find("EnnemySpawnGlobal/Zone3").GetComponent<ennemySpawn>();
+        Assert.Equal(new[] { 50f, 30f, 15f, 5f }, zone.distPercentage);
+        zone.distPercentage = new[] { 0f, 0f, 100f, 0f };
+        zone.typePercentage = new[] { 0f, 0f, 0f, 100f };
+        WalkTo(0, 45, 3);
+        Do("wait 3");
+        var spawned = System.Array.FindAll(Tagged("Ennemy"), e => e.transform.position.z > 59);
+        Assert.NotEmpty(spawned);
+        foreach (GameObject e in spawned)
+        {
+            Assert.Equal("MiniBossMelee(Clone)", e.name);
+            Assert.Equal(("Ice", 3), (e.GetComponent<ennemyEntity>().Type, e.GetComponent<ennemyEntity>().Level));
+            Assert.Equal(Color.blue, e.GetComponent<SpriteRenderer>().color);
+            Assert.Equal(120 + 120 * 0.2f * 3, e.GetComponent<ennemyEntity>().Life);
+        }
+    }
 }
