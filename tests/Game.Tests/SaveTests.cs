@@ -78,4 +78,35 @@ public class SaveTests : GameTest
         Assert.True(quit);
         Assert.Contains("BuildWeapon:true", File.ReadAllText(prefs));
     }
+
+    [Fact]
+    public void EachSaveStringLoadsBackAndSavesTheSame()
+    {
+        string empty = "id:nul*level:nul*type:nul*timer:nul";
+        string Gear(string slot) { return string.Join(";", slot, empty, empty, empty) + "-" + string.Join(";", empty, empty, empty, empty) + "-" + string.Join(";", empty, empty, slot, empty); }
+        var saved = new System.Collections.Generic.Dictionary<string, string>
+        {
+            { "StateBuild", "BuildArmor:true;BuildWeapon:false;BuildHelm:true;BuildBoots:false;BuildHotel:true;" },
+            { "StateRessource", "Wood:12;Stone:5000;EssenceLife:10000;EssenceWarrior:5000;EssenceHunter:2000;EssenceMage:2000;Gold:3;" },
+            { "StateSkill", Gear("id:4*level:2*type:Fire*timer:0") },
+            { "StateArmor", Gear("id:0*level:3*type:Ice*timer:0") },
+            { "StateHelm", Gear("id:0*level:1*type:Thunder*timer:0") },
+            { "StateBoots", Gear("id:0*level:2*type:Neutre*timer:1.5") },
+            { "StateHotel", "id:0*level:2*type:Neutre*timer:0;" + empty + ";" + empty + ";id:3*level:1*type:Neutre*timer:0-" + Gear(empty).Substring(0, Gear(empty).LastIndexOf('-')) },
+        };
+        foreach (var pair in saved) PlayerPrefs.SetString(pair.Key, pair.Value);
+        World.Start(prefs);
+        Do("wait 0.3");
+        Assert.Equal(12, Bag("Wood"));
+        Assert.Equal(3, Bag("Gold"));
+        Assert.True(Player.GetComponent<playerInventory>().GetUnlockBuild("BuildHelm"));
+        Assert.Equal(3, Player.GetComponent<playerArmor>().armor[0].ListSpell[0].Level);
+        Assert.Equal("Thunder", Player.GetComponent<playerHelm>().helm[2].ListSpell[2].Type);
+        Assert.Equal(1.5f, Player.transform.GetChild(2).GetComponent<playerBoots>().boots[0].ListSpell[0].Timer);
+        var hero = Player.GetComponent<playerEntity>();
+        Assert.Equal((220, 10f), (hero.Maxlife, hero.CollectUpgrade));
+        Do("quit");
+        foreach (var pair in saved) Assert.Equal(pair.Value, PlayerPrefs.GetString(pair.Key, "null"));
+        NoErrors();
+    }
 }
