@@ -36,6 +36,9 @@ public class CombatTests : GameTest
         Do("wait 2");
         Assert.True(Vector3.Distance(e.transform.position, Player.transform.position) < 3);
         Assert.True(Hero.Currentlife < 200);
+        Animator animator = e.GetComponent<Animator>();
+        Assert.Contains(animator.GetInteger("Etat"), new[] { 1, 2 }); // chasing or hitting
+        Assert.NotNull(EngineHost.LastTrigger(animator));
         Assert.Equal(0, (200 - Hero.Currentlife) % 10);
         WalkTo(0, -20, 1.5f);
         Assert.Equal(0, Aggroed());

@@ -53,9 +53,11 @@ public class LevelTests : GameTest
     [Fact]
     public void TheLevelCountsDownThenSendsThePlayerHome()
     {
+        Player.GetComponent<playerEntity>().SetDommage(50, null, "Neutre");
         EnterLevel();
         Assert.Equal(new Vector3(0, 0, 0), Player.transform.position);
         Do("wait 1");
+        Assert.Equal(200, Player.GetComponent<playerEntity>().Currentlife); // a zone change restores life
         Assert.Contains("text Panel-time/Text: Temps avant la fin: 90", Do("show"));
         Do("wait 50");
         Assert.Contains("Temps avant la fin: 40", Do("show"));
