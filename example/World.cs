@@ -214,6 +214,15 @@ public static class World
         return s;
     }
 
+    static GameObject TargetedSpell(string name, int id)
+    {
+        GameObject s = SpellObject(name, id, typeof(SpellCible));
+        var spell = s.GetComponent<SpellCible>();
+        spell.All_Spells = StatsOf(id);
+        spell.spellSound = s.GetComponent<AudioSource>();
+        return s;
+    }
+
     static void BuildSpells()
     {
         int[] targeted = { 6, 9, 14 };
@@ -223,12 +232,9 @@ public static class World
             int id = targeted[i];
             projectiles[i] = EngineHost.MakePrefab(null, () =>
             {
-                GameObject p = SpellObject("Spell" + id + "Shot", id, typeof(SpellCible));
+                GameObject p = TargetedSpell("Spell" + id + "Shot", id);
                 p.GetComponent<CapsuleCollider>().radius = 1;
-                var sc = p.GetComponent<SpellCible>();
-                sc.All_Spells = StatsOf(id);
-                sc.All_Spells.life_time = 2;
-                sc.spellSound = p.GetComponent<AudioSource>();
+                p.GetComponent<SpellCible>().All_Spells.life_time = 2;
                 return p;
             });
         }
@@ -240,11 +246,8 @@ public static class World
             spells[i] = EngineHost.MakePrefab(null, () =>
             {
                 if (Array.IndexOf(targeted, id) < 0) return LifeSpell("Spell" + id, id, other);
-                GameObject s = SpellObject("Spell" + id, id, typeof(SpellCible));
-                var sc = s.GetComponent<SpellCible>();
-                sc.All_Spells = StatsOf(id);
-                sc.Spell_Cible = projectiles;
-                sc.spellSound = s.GetComponent<AudioSource>();
+                GameObject s = TargetedSpell("Spell" + id, id);
+                s.GetComponent<SpellCible>().Spell_Cible = projectiles;
                 return s;
             });
         }

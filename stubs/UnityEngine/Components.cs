@@ -47,13 +47,7 @@ namespace UnityEngine
     {
         public static Camera main
         {
-            get
-            {
-                foreach (GameObject go in EngineHost.objects)
-                    if (go.Alive && go.activeInHierarchy && go.tag == "MainCamera" && go.GetComponent<Camera>() is Camera c && c.enabled)
-                        return c;
-                return null;
-            }
+            get { return EngineHost.Live<Camera>().Find(c => c.enabled && c.CompareTag("MainCamera")); }
         }
         public Vector3 WorldToScreenPoint(Vector3 position) { return new Vector3(position.x, position.z, 0); }
         public Ray ScreenPointToRay(Vector3 position)

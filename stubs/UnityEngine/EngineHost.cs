@@ -84,15 +84,8 @@ namespace UnityEngine
             Time.deltaTime = deltaTime;
             foreach (MonoBehaviour b in Behaviours())
                 if (!b.started && Runs(b)) { b.started = true; Send(b, "Start", null); }
-            foreach (GameObject go in objects.ToArray())
-            {
-                if (!go.Alive || !go.activeInHierarchy) continue;
-                foreach (Component c in go.components.ToArray())
-                {
-                    if (c is NavMeshAgent agent) agent.Move(deltaTime);
-                    else if (c is Rigidbody body) body.transform.position += body.velocity * deltaTime;
-                }
-            }
+            foreach (NavMeshAgent agent in Live<NavMeshAgent>()) agent.Move(deltaTime);
+            foreach (Rigidbody body in Live<Rigidbody>()) body.transform.position += body.velocity * deltaTime;
             Triggers();
             foreach (MonoBehaviour b in Behaviours()) if (b.started) Send(b, "Update", null);
             foreach (Coroutine c in routines.ToArray())
@@ -281,14 +274,17 @@ namespace UnityEngine
 
         static bool Runs(MonoBehaviour b) { return b.Alive && b.enabled && b.gameObject.activeInHierarchy; }
 
-        static List<MonoBehaviour> Behaviours()
+        /// <summary>The components of type T on live, active objects, in creation order.</summary>
+        internal static List<T> Live<T>()
         {
-            var list = new List<MonoBehaviour>();
+            var list = new List<T>();
             foreach (GameObject go in objects)
                 if (go.Alive && go.activeInHierarchy)
-                    foreach (Component c in go.components) if (c is MonoBehaviour b) list.Add(b);
+                    foreach (Component c in go.components) if (c is T t) list.Add(t);
             return list;
         }
+
+        static List<MonoBehaviour> Behaviours() { return Live<MonoBehaviour>(); }
 
         static void Send(MonoBehaviour b, string message, object argument, bool enabledOnly = true)
         {
@@ -336,14 +332,7 @@ namespace UnityEngine
 
         // ---- physics ----
 
-        internal static List<Collider> Colliders()
-        {
-            var list = new List<Collider>();
-            foreach (GameObject go in objects)
-                if (go.Alive && go.activeInHierarchy)
-                    foreach (Component c in go.components) if (c is Collider col && col.enabled) list.Add(col);
-            return list;
-        }
+        internal static List<Collider> Colliders() { return Live<Collider>().FindAll(c => c.enabled); }
 
         static Transform Root(Transform t) { while (t.parent != null) t = t.parent; return t; }
 
