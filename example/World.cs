@@ -32,13 +32,13 @@ public static class World
         EngineHost.RegisterScene("Donjon", Donjon);
     }
 
-    /// <summary>Setup, then the village is loaded and its first frame run.</summary>
+    /// <summary>Setup, then the village is loaded and its frames run past playerEntity.LoadGame's
+    /// 0.2 s wait, so the first command finds the save loaded.</summary>
     public static void Start(string playerPrefsPath)
     {
         Setup(playerPrefsPath);
         SceneManager.LoadScene("Village");
-        EngineHost.Step(Frame);
-        EngineHost.Step(Frame);
+        Run(0.3f);
     }
 
     public static void Run(float seconds)

@@ -17,7 +17,7 @@ public class RoleTests : GameTest
     [Fact]
     public void NumberKeysSwitchTheRoleItsBookAndItsGearSets()
     {
-        Do("wait 0.3", "key Alpha2");
+        Do("key Alpha2");
         AssertRole(1);
         Assert.True(Player.GetComponent<playerEntity>().classSound.isPlaying);
         Do("key Alpha3");

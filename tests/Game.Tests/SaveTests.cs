@@ -33,7 +33,8 @@ public class SaveTests : GameTest
         Assert.Equal(12, State("StateHelm").Split('-', ';').Length);
 
         World.Start(prefs);
-        Do("wait 0.3");
+        Do("quit"); // at once: the save read at the start is what is saved again
+        Assert.Contains("BuildWeapon:true", State("StateBuild"));
         var inventory = Player.GetComponent<playerInventory>();
         Assert.True(inventory.GetUnlockBuild("BuildWeapon"));
         Assert.False(inventory.GetUnlockBuild("BuildArmor"));
@@ -96,7 +97,6 @@ public class SaveTests : GameTest
         };
         foreach (var pair in saved) PlayerPrefs.SetString(pair.Key, pair.Value);
         World.Start(prefs);
-        Do("wait 0.3");
         Assert.Equal(12, Bag("Wood"));
         Assert.Equal(3, Bag("Gold"));
         Assert.True(Player.GetComponent<playerInventory>().GetUnlockBuild("BuildHelm"));

@@ -30,9 +30,7 @@ public class StartTests : GameTest
         Assert.Equal(5000, Bag("Wood"));
         Transform bar = GameObject.Find("UiPlayer/SpellBar").transform;
         Assert.Equal(new[] { true, false, false }, new[] { 0, 1, 2 }.Select(i => bar.GetChild(i).gameObject.activeSelf));
-        Assert.Equal(-1, Player.transform.GetChild(2).GetComponent<playerBoots>().ClassChoose);
-        Do("wait 0.3"); // LoadGame picks role 0's gear sets
-        Assert.Equal(0, Player.transform.GetChild(2).GetComponent<playerBoots>().ClassChoose);
+        Assert.Equal(0, Player.transform.GetChild(2).GetComponent<playerBoots>().ClassChoose); // LoadGame has run
         NoErrors();
     }
 
