@@ -161,6 +161,7 @@ public class bossEntity : MonoBehaviour {
                 Destroy(instance);
             Vector3 pos = spawnerMob.transform.GetChild((Random.Range(0, 4))).transform.position;
             instance = Instantiate(spawner, pos, Quaternion.identity);
+            instance.GetComponent<ennemyEntity>().Level = Level;
             yield return new WaitForSeconds(2.0f);
         }
     }

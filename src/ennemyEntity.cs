@@ -135,6 +135,12 @@ public class ennemyEntity : MonoBehaviour {
     }
 
 
+    // The bar goes with the enemy, however it is destroyed.
+    private void OnDestroy()
+    {
+        Destroy(ennemyUi);
+    }
+
     private void LateUpdate()
     {
         ennemyRectLife.position = new Vector3(cameraMain.WorldToScreenPoint(transform.position).x, cameraMain.WorldToScreenPoint(transform.position).y + 20, 0);

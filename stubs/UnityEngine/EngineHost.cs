@@ -96,7 +96,7 @@ namespace UnityEngine
             }
             routines.RemoveAll(c => c.done);
             foreach (MonoBehaviour b in Behaviours()) if (b.started) Send(b, "LateUpdate", null);
-            foreach (Object o in destroyQueue.ToArray()) DestroyNow(o);
+            for (int i = 0; i < destroyQueue.Count; i++) DestroyNow(destroyQueue[i]); // OnDestroy may queue more
             destroyQueue.Clear();
             if (pendingScene != null)
             {
@@ -240,8 +240,10 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (!obj) return;
+            if (obj is MonoBehaviour dying) OnDestroy(dying);
             if (obj is GameObject go)
             {
+                OnDestroy(go);
                 go.transform.parent?.children.Remove(go.transform);
                 MarkDestroyed(go);
             }
@@ -252,6 +254,19 @@ namespace UnityEngine
             }
             else obj.destroyed = true;
             StopRoutines(r => !r.owner.Alive);
+        }
+
+        /// <summary>OnDestroy goes to each behaviour that had awoken (its object was once active),
+        /// while its object can still be reached.</summary>
+        static void OnDestroy(MonoBehaviour b)
+        {
+            if (b.awoken && !b.destroyed) Send(b, "OnDestroy", null, false);
+        }
+
+        static void OnDestroy(GameObject go)
+        {
+            foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour b) OnDestroy(b);
+            foreach (Transform child in go.transform.children.ToArray()) OnDestroy(child.gameObject);
         }
 
         static void MarkDestroyed(GameObject go)

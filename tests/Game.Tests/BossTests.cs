@@ -40,9 +40,13 @@ public class BossTests : GameTest
         Assert.NotEmpty(casts);
 
         entity.setDommage((int)entity.Life - 50);
-        Do("wait 1.2");
+        Do("wait 0.1");
+        Assert.Contains("slider UiEnnemy/EnnemyHealSlider(Clone): 45/45", Do("show")); // the add at full life
+        Do("wait 1.1");
         Assert.Contains(EngineHost.SceneObjects, o => o.name == "EnnemyMelee(Clone)");
         Assert.Equal(30 - 3.5f, boss.transform.position.z, 2); // back toward its start
+        Do("wait 2");
+        Assert.Equal(2, Do("show").Split('\n').Count(l => l.StartsWith("slider UiEnnemy/"))); // the replaced add's bar is gone
 
         entity.setDommage((int)entity.Life - 29);
         Assert.Contains(15, Hits(3));
