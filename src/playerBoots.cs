@@ -103,11 +103,12 @@ public class playerBoots : MonoBehaviour {
 	IEnumerator AuraElem(){
 		while (true) {
 
-			// Destroyed enemies test false and are removed in place; decrementing i keeps the next
-			// entry from being skipped.
+			// Destroyed enemies, and dying ones whose collider is off (they send no
+			// OnTriggerExit), are removed in place; decrementing i keeps the next entry from
+			// being skipped.
 			for (int i = 0; i < ennemy.Count; i++) {
 				//Si l'ennemy existe encore
-				if (ennemy [i]) {
+				if (ennemy [i] && ennemy [i].GetComponent<Collider> ().enabled) {
 					if (ennemy [i].name != "Boss")
 						ennemy [i].GetComponent<ennemyEntity> ().setRangeDommage (boots [classChoose].ListSpell [0].Level*boostDommageAura, gameObject.GetComponentInParent<playerEntity> ().gameObject);
 					else

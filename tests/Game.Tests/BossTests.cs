@@ -52,7 +52,7 @@ public class BossTests : GameTest
         Assert.Contains(15, Hits(3));
         Assert.True(entity.Life > 0);
 
-        string drop = (string)typeof(bossEntity).GetField("drop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(entity);
+        string drop = Drop(entity);
         int essence = Bag(drop);
         entity.setDommage(100);
         Do("wait 0.1");

@@ -32,13 +32,18 @@ public class DamageTests : GameTest
     }
 
     [Fact]
-    public void BootsAuraKeepsHurtingTheBoss()
+    public void BootsAuraKeepsHurtingTheBossWhichPaysOnce()
     {
         RepairBooth(3);
         Do(Buy("Boots", 0));
-        GameObject boss = FaceTheBoss();
+        var boss = FaceTheBoss().GetComponent<bossEntity>();
         Do("wait 4");
         NoErrors();
-        Assert.True(boss.GetComponent<bossEntity>().Life < 90 - 20);
+        Assert.True(boss.Life < 90 - 20);
+        WalkTo(0, 24, 1); // the boss, back at its post, stands in the aura
+        int essence = Bag(Drop(boss));
+        boss.setDommage(100);
+        Do("wait 2.9");
+        Assert.Equal(essence + 1, Bag(Drop(boss))); // the aura leaves the dying boss alone
     }
 }

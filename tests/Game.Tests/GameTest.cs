@@ -75,5 +75,11 @@ public abstract class GameTest : IDisposable
     protected static T Of<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
     protected static int Bag(string item) { return Player.GetComponent<playerInventory>().GetNumberItem(item); }
 
+    /// <summary>The essence the boss will give.</summary>
+    protected static string Drop(bossEntity boss)
+    {
+        return (string)typeof(bossEntity).GetField("drop", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(boss);
+    }
+
     protected static void NoErrors() { Assert.Empty(EngineHost.Errors); }
 }
