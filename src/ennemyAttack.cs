@@ -201,7 +201,8 @@ public class ennemyAttack : MonoBehaviour {
             // the melee check passes.
             ennemyAgent.stoppingDistance = rangeAttack - 0.2f;
             savePlayer = other.gameObject.GetComponent<playerEntity>();
-            // Fear +5 on aggro is balanced by -5 on exit or death, so the two must stay paired.
+            // Fear +5 on aggro is balanced by -5 on exit, death or destruction, so they must stay
+            // paired.
             savePlayer.Fear = 5;
         }
         else if (other.CompareTag ("Playerbis"))
@@ -224,6 +225,12 @@ public class ennemyAttack : MonoBehaviour {
             endAggro = Time.time + timeAggro;
             savePlayer.Fear = -5;
             savePlayer = null;
+            // A ranged enemy that lost the player stops casting, as EnnemyLaunchSpell does.
+            if (elaunchSpell != null)
+            {
+                StopCoroutine(elaunchSpell);
+                elaunchSpell = null;
+            }
         }
     }
     

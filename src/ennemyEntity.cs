@@ -135,10 +135,16 @@ public class ennemyEntity : MonoBehaviour {
     }
 
 
-    // The bar goes with the enemy, however it is destroyed.
+    // The bar goes with the enemy, however it is destroyed, and so does the fear it gave if it
+    // still targets the player, as in Die.
     private void OnDestroy()
     {
         Destroy(ennemyUi);
+        playerEntity target = transform.GetChild(0).GetComponent<ennemyAttack>().SavePlayer;
+        if (target != null)
+        {
+            target.Fear = -5;
+        }
     }
 
     private void LateUpdate()

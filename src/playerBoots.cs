@@ -125,15 +125,17 @@ public class playerBoots : MonoBehaviour {
 
 	//Gère le boost de vitesse
 	IEnumerator BoostVitesse(float time){
+		// The boost keeps the slot it started from, even if the role changes meanwhile.
+		SpellInfo slot = boots [classChoose].ListSpell [2];
         // The boost is 10% plus 5% per level of the agent's speed at start. Speed 5 and level 2
         // gives 1.
-        boostP = (10+(boots [classChoose].ListSpell [2].Level*5))*(GetComponentInParent<UnityEngine.AI.NavMeshAgent> ().speed) / 100;
+        boostP = (10+(slot.Level*5))*(GetComponentInParent<UnityEngine.AI.NavMeshAgent> ().speed) / 100;
 		
 
 		// Timer is the spell's own field, so it also goes into the save string.
-		while (boots [classChoose].ListSpell [2].Timer < time) {
+		while (slot.Timer < time) {
 
-			boots [classChoose].ListSpell [2].Timer += 0.1f;
+			slot.Timer += 0.1f;
 			yield return new WaitForSeconds (0.1f);
 		}
 		boostP = 0;

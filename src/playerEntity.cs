@@ -386,8 +386,8 @@ public class playerEntity : MonoBehaviour
 
     {
 
-        // LoadScene finishes on a later frame; the 0.2 s wait lets the new scene start before life
-        // and fear are reset.
+        // LoadScene finishes on a later frame; the 0.2 s wait lets the new scene start before life,
+        // fear and input (off if a harvest was cut short) are reset.
         UnityEngine.SceneManagement.SceneManager.LoadScene("Village");
 
         yield return new WaitForSeconds(0.2f);
@@ -395,6 +395,10 @@ public class playerEntity : MonoBehaviour
         ResetLife();
 
         fear = 0;
+
+        actifInput = true;
+
+        GetComponent<playerControl>().ActifInput = true;
 
     }
 
@@ -830,11 +834,11 @@ public class playerEntity : MonoBehaviour
     {
 
         yield return new WaitForSeconds(0.2f);
-        GetComponent<playerArmor>().ClassChoose = 0;
+        GetComponent<playerArmor>().ClassChoose = chooseRole;
 
-        GetComponent<playerHelm>().ClassChoose = 0;
+        GetComponent<playerHelm>().ClassChoose = chooseRole;
 
-        transform.GetChild(2).GetComponent<playerBoots>().ClassChoose = 0;
+        transform.GetChild(2).GetComponent<playerBoots>().ClassChoose = chooseRole;
 
         // "null" is the default when a key is missing, as on a first run, and means keep the
         // defaults.

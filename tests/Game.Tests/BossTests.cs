@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -51,6 +52,17 @@ public class BossTests : GameTest
         entity.setDommage((int)entity.Life - 29);
         Assert.Contains(15, Hits(3));
         Assert.True(entity.Life > 0);
+
+        GameObject add = EngineHost.SceneObjects.Single(o => o.name == "EnnemyMelee(Clone)");
+        Do(FormattableString.Invariant($"click {add.transform.position.x} {add.transform.position.z}"));
+        bool held = false;
+        for (int i = 0; i < 150 && add; i++)
+        {
+            held |= add.transform.GetChild(0).GetComponent<ennemyAttack>().SavePlayer != null;
+            EngineHost.Step(World.Frame);
+        }
+        Assert.True(held && !add);
+        Assert.Equal(5 * Aggroed(), Player.GetComponent<playerEntity>().Fear); // a replaced add takes its fear back
 
         string drop = Drop(entity);
         int essence = Bag(drop);

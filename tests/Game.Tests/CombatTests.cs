@@ -21,11 +21,6 @@ public class CombatTests : GameTest
         return e;
     }
 
-    static int Aggroed()
-    {
-        return Tagged("Ennemy").Count(e => e.transform.GetChild(0).GetComponent<ennemyAttack>().SavePlayer != null);
-    }
-
     [Fact]
     public void EnemiesAggroChaseHitAndGoHome()
     {
@@ -46,6 +41,36 @@ public class CombatTests : GameTest
         Vector3 left = e.transform.position;
         Do("wait 5");
         Assert.True(e.transform.position.z > left.z);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ARangedEnemyCastsOnlyWhileItHoldsThePlayer()
+    {
+        EnterLevel();
+        GameObject.Find("EnnemySpawnGlobal/Zone1").GetComponent<ennemySpawn>().distPercentage = new[] { 0f, 100f, 0f, 0f };
+        Do("wait 10");
+        GameObject e = Tagged("Ennemy").First(o => o.name == "EnnemyDistant(Clone)");
+        e.GetComponent<ennemyEntity>().Level = 100; // casts at each try
+        typeof(ennemyAttack).GetField("dist", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .SetValue(e.transform.GetChild(0).GetComponent<ennemyAttack>(), 19f); // casts from past its sight
+        Player.transform.GetChild(0).GetComponent<playerAttack>().enabled = false;
+        int Casts(float seconds)
+        {
+            var seen = new System.Collections.Generic.HashSet<GameObject>();
+            for (int i = 0; i < seconds / World.Frame; i++)
+            {
+                EngineHost.Step(World.Frame);
+                seen.UnionWith(EngineHost.SceneObjects.Where(o => o.name == "Spell3(Clone)"));
+            }
+            return seen.Count;
+        }
+        WalkTo(e.transform.position.x, e.transform.position.z - 9, 1);
+        Assert.True(Casts(4) > 0);
+        WalkTo(e.transform.position.x, e.transform.position.z - 40, 3);
+        Assert.Equal(0, Aggroed());
+        Casts(2); // the last casts land
+        Assert.Equal(0, Casts(6));
         NoErrors();
     }
 

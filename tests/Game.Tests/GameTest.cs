@@ -71,6 +71,12 @@ public abstract class GameTest : IDisposable
             .OrderBy(o => Vector3.Distance(o.transform.position, p)).ToArray();
     }
 
+    /// <summary>How many enemies target the player.</summary>
+    protected static int Aggroed()
+    {
+        return Tagged("Ennemy").Select(e => e.transform.GetChild(0).GetComponent<ennemyAttack>()).Count(a => a != null && a.SavePlayer != null);
+    }
+
     protected static GameObject Player { get { return GameObject.Find("Player"); } }
     protected static T Of<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
     protected static int Bag(string item) { return Player.GetComponent<playerInventory>().GetNumberItem(item); }

@@ -59,9 +59,9 @@ public class GearTests : GameTest
         Do("wait 0.1");
         Assert.Equal(20, Player.GetComponent<NavMeshAgent>().speed);
         boots.set_boost_vitesse("Neutre");
-        Do("wait 0.1");
+        Do("wait 0.1", "key Alpha2"); // the boost outlives a switch to a role without it
         Assert.Equal(23, Player.GetComponent<NavMeshAgent>().speed, 3);
-        Do("wait 3.1");
+        Do("wait 3.1", "key Alpha1");
         Assert.Equal(20, Player.GetComponent<NavMeshAgent>().speed, 3);
         EnterLevel();
         Do("wait 10");

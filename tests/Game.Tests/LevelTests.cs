@@ -27,6 +27,23 @@ public class LevelTests : GameTest
         NoErrors();
     }
 
+    [Fact]
+    public void AResetDuringAHarvestFreesThePlayerAndKeepsTheRolesGear()
+    {
+        EnterLevel();
+        Do("key Alpha3", "wait 1");
+        Vector3 at = Tagged("Ressource").First(o => o.GetComponent<ressourceEntity>().ressource == "Wood").transform.position;
+        Do(FormattableString($"click {at.x} {at.z}"), "wait 1.5");
+        Assert.False(Player.GetComponent<playerControl>().ActifInput); // harvesting
+        Do("key Escape", "button Menu/uiMenu/Reset", "wait 0.3");
+        Assert.Equal("Village", EngineHost.SceneName);
+        Assert.Equal(new[] { 2, 2, 2 }, new[] { Player.GetComponent<playerArmor>().ClassChoose, Player.GetComponent<playerHelm>().ClassChoose,
+            Player.transform.GetChild(2).GetComponent<playerBoots>().ClassChoose });
+        WalkTo(10, 10);
+        Assert.Equal(new Vector3(10, 0, 10), Player.transform.position);
+        NoErrors();
+    }
+
     static string FormattableString(System.FormattableString s) { return System.FormattableString.Invariant(s); }
 
     [Fact]
