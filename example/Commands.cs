@@ -59,8 +59,18 @@ public static class Commands
 
     static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
-    /// <summary>The screen as text: the scene, the texts, the sliders, and the player, enemies
-    /// and resources with their positions.</summary>
+    static readonly (Color colour, string name)[] Colours = { (Color.white, "white"), (Color.red, "red"), (Color.yellow, "yellow"), (Color.blue, "blue") };
+
+    /// <summary>A colour by the name the scripts give it, else as r g b.</summary>
+    static string Name(Color c)
+    {
+        foreach (var (colour, name) in Colours) if (colour == c) return name;
+        return FormattableString.Invariant($"{c.r:0.##} {c.g:0.##} {c.b:0.##}");
+    }
+
+    /// <summary>The screen as text: the scene, the texts, the sliders, the images with their
+    /// colours, and the player, enemies (with their colours), resources and spells with their
+    /// positions.</summary>
     public static void Show(TextWriter output)
     {
         output.WriteLine("scene " + EngineHost.SceneName);
@@ -71,9 +81,16 @@ public static class Commands
             if (text != null && text.enabled) output.WriteLine("text " + Path(o.transform) + ": " + text.text.Trim().Replace("\n", " | "));
             Slider slider = o.GetComponent<Slider>();
             if (slider != null) output.WriteLine(FormattableString.Invariant($"slider {Path(o.transform)}: {slider.value:0.#}/{slider.maxValue:0.#}"));
+            Image image = o.GetComponent<Image>();
+            if (image != null && image.enabled) output.WriteLine("image " + Path(o.transform) + ": " + Name(image.color));
         }
         foreach (GameObject o in live)
+        {
+            SpriteRenderer sprite = o.GetComponent<SpriteRenderer>();
             if (o.CompareTag("Player") || o.CompareTag("Ennemy") || o.CompareTag("Ressource"))
-                output.WriteLine(o.tag.ToLowerInvariant() + " " + o.name + " at " + o.transform.position);
+                output.WriteLine(o.tag.ToLowerInvariant() + " " + o.name + " at " + o.transform.position + (sprite != null ? ", " + Name(sprite.color) : ""));
+            else if (o.GetComponent<Life_Spell>() != null || o.GetComponent<SpellCible>() != null)
+                output.WriteLine("spell " + o.name + " at " + o.transform.position);
+        }
     }
 }
