@@ -154,8 +154,8 @@ public class ennemyAttack : MonoBehaviour {
         if (savePlayer)
         {
             // Only enemies without a spell attack in melee, and only within 2.2 units of the
-            // remaining path.
-            if (ennemyAgent.remainingDistance <= rangeAttack && spell == null)
+            // remaining path, or of the player while the path leads to a decoy.
+            if ((Leurre ? Vector3.Distance(ennemyAgent.transform.position, savePlayer.transform.position) : ennemyAgent.remainingDistance) <= rangeAttack && spell == null)
             {
                 if (Time.time > nextFire)
                 {
@@ -175,9 +175,9 @@ public class ennemyAttack : MonoBehaviour {
                 }
             }
         }
-        else {
+        else if (!Leurre) {
             // After losing the player, the enemy waits 2.5 seconds (timeAggro) at the spot where
-            // it stopped, then goes home.
+            // it stopped, then goes home; a decoy it chases keeps it away.
             if (ennemyAgent.remainingDistance < 0.5f)
             {
                  if (Time.time > endAggro)

@@ -30,6 +30,8 @@ public class ennemySpawn : MonoBehaviour {
     void Update () {
         if (scriptActive)
         {
+            // Killed enemies are destroyed, so they leave the count and the zone fills again.
+            ennemyCurrentSpawn.RemoveAll(enemy => enemy == null);
             // && binds tighter than ||, so this reads as list null OR (under the cap AND cooldown
             // passed).
             if (ennemyCurrentSpawn == null || ennemyCurrentSpawn.Count < nombreMax && Time.time > nextSpawn)

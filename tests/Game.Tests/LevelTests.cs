@@ -64,6 +64,11 @@ public class LevelTests : GameTest
         var wood = GameObject.Find("RessourceSpawnGlobal/WoodZone/Spawner").GetComponent<ressourceSpawn>();
         Assert.Equal(wood.nombreMax, Tagged("Ressource").Count(o => o.name == "Wood(Clone)"));
         Assert.DoesNotContain(Tagged("Ennemy"), e => e.transform.position.z > 55);
+        foreach (GameObject e in near) e.GetComponent<ennemyEntity>().setDommage(1000);
+        Do("wait 2");
+        Assert.DoesNotContain(Tagged("Ennemy"), e => near.Contains(e));
+        Do("wait 12");
+        Assert.Equal(zone.nombreMax, Tagged("Ennemy").Count(e => e.transform.position.z > 10)); // the zone fills again
         NoErrors();
     }
 

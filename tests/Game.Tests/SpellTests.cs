@@ -112,6 +112,8 @@ public class SpellTests : GameTest
         GameObject decoy = Live("Spell13(Clone)").Single();
         Assert.Equal("Playerbis", decoy.tag);
         Assert.Same(decoy, e.transform.GetChild(0).GetComponent<ennemyAttack>().Leurre);
+        Do("wait 0.5");
+        Assert.Equal(200, Player.GetComponent<playerEntity>().Currentlife); // the enemy reached the decoy, not the player
         NoErrors();
     }
 }
