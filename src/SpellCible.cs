@@ -61,8 +61,8 @@ public class SpellCible : MonoBehaviour
 			}
 		}
 		Player = GameObject.FindGameObjectWithTag ("Player");
-		// select_perso.tag is read here with no null check, unlike the checks above.
-		Player.GetComponent<Spell> ().DeleteRefSkill (spellInvoke,All_Spells.couldown, All_Spells.life_time, All_Spells.type_Elem,select_perso.tag);
+		// A caster already gone gives no tag, and its cast record is still removed after the cooldown.
+		Player.GetComponent<Spell> ().DeleteRefSkill (spellInvoke,All_Spells.couldown, All_Spells.life_time, All_Spells.type_Elem,select_perso != null ? select_perso.tag : null);
 	}
 	void Update ()
 	{

@@ -52,10 +52,11 @@ public class buildEntity : MonoBehaviour {
 	}
 	void OnTriggerEnter(Collider player)
 	{
-		if (isRepair==null) {
+		// Only the player opens the repair HUD, as OnTriggerExit only lets the player close it.
+		if (isRepair==null && player.CompareTag ("Player")) {
 			isRepair = player.gameObject.GetComponent<playerInventory> ().GetUnlockBuild (nameBuild);
 		}
-		if (isRepair != null && (bool)!isRepair && !instanceHud.activeSelf) {
+		if (isRepair != null && (bool)!isRepair && !instanceHud.activeSelf && player.CompareTag ("Player")) {
 			gameObject.GetComponent<buildSkill> ().openCloseSound.Play ();
 			playerZone = player.gameObject;
 			player.gameObject.GetComponent<playerControl> ().checkUI = true;
@@ -73,9 +74,8 @@ public class buildEntity : MonoBehaviour {
 	{
 		if (isRepair != null && (bool)!isRepair) {
 			CloseHud ();
-			// Called on any collider that leaves, before the Player tag check.
-			player.GetComponent<playerInventory> ().DelUiRessource ();
 			if (player.CompareTag ("Player")) {
+				player.GetComponent<playerInventory> ().DelUiRessource ();
 				this.playerZone = null;
 				player.gameObject.GetComponent<playerControl> ().checkUI = false;
 				player.gameObject.GetComponent<playerControl> ().stopMove = false;

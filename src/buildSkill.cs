@@ -433,11 +433,15 @@ public class buildSkill : MonoBehaviour
                         break;
                     }
                 }
-                // Only ever disables the button; a slot that became affordable is not re-enabled
-                // here.
+                // Each redraw sets the button from the current items, so a slot that became
+                // affordable is enabled again.
                 if (!interactable)
                 {
                     refView.transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable = false;
+                }
+                else
+                {
+                    refView.transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable = true;
                 }
 
                 priceItemG.Add(priceItem);
@@ -470,7 +474,7 @@ public class buildSkill : MonoBehaviour
         //si le spell existe pas on joue ceci : 
         if (!exist)
         {
-            refView.transform.GetChild(1).GetComponent<Text>().text = "Sort non disponible pour le moment";
+            refView.transform.GetChild(0).GetComponent<Text>().text = "Sort non disponible pour le moment";
             priceItemG.Add(new Dictionary<string, int>());
         }
     }
@@ -543,6 +547,10 @@ public class buildSkill : MonoBehaviour
                 if (!interactable)
                 {
                     refView.transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable = false;
+                }
+                else
+                {
+                    refView.transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable = true;
                 }
 
                 newType.Add(priceItem);
