@@ -85,11 +85,12 @@ public class buildSkill : MonoBehaviour
     private void OnTriggerEnter(Collider player)
     {
         // Checked once: a booth found locked on the first entry stays locked for this instance.
-        if (isRepair == null)
+        // Only the player opens or closes the booth, as for the repair HUD.
+        if (isRepair == null && player.CompareTag("Player"))
         {
             isRepair = player.gameObject.GetComponent<playerInventory>().GetUnlockBuild("Build" + stuff);
         }
-        if (isRepair == true)
+        if (isRepair == true && player.CompareTag("Player"))
         {
             openCloseSound.Play();
             playerZone = player.gameObject;
@@ -100,7 +101,7 @@ public class buildSkill : MonoBehaviour
 
     private void OnTriggerExit(Collider player)
     {
-        if (isRepair == true)
+        if (isRepair == true && player.CompareTag("Player"))
         {
             openCloseSound.Play();
             // Clearing playerZone means nothing that reads player components may run until the
