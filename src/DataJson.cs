@@ -204,13 +204,13 @@ public class DataJson : MonoBehaviour
 	}
 	public List<SkillJson> GetArmorSkill {
 		get {
-			List<SkillJson> haumeListSkill = new List<SkillJson> ();
+			List<SkillJson> armorListSkill = new List<SkillJson> ();
 			for (int i = 0; i < ListSkill.Count; i++) {
 				if (ListSkill [i].Stuff == "Armor") {
-					haumeListSkill.Add (ListSkill [i]);
+					armorListSkill.Add (ListSkill [i]);
 				}
 			}
-			return haumeListSkill;
+			return armorListSkill;
 		}
 	}
 	public List<SkillJson> GetBootsSkill {

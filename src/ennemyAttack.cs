@@ -52,8 +52,8 @@ public class ennemyAttack : MonoBehaviour {
         Player = GameObject.FindGameObjectWithTag("Player");
         if (name == "DistantRange")
         {
-            ennemyEntity theSpell = transform.GetComponentInParent<ennemyEntity>();
-            spell = new SpellInfo(idSpell, theSpell.Level, theSpell.Type, 0);
+            ennemyEntity entity = transform.GetComponentInParent<ennemyEntity>();
+            spell = new SpellInfo(idSpell, entity.Level, entity.Type, 0);
             // Ranged enemies pick a casting distance of 10 to 19 once. Inside it they stop and
             // cast.
             dist = Random.Range(10,20);

@@ -23,9 +23,9 @@ public class ressourceSpawnGlobal : MonoBehaviour
     {
         // Each child spawner draws its own cap, and Random.Range on ints excludes max: min 3, max
         // 6 gives 3, 4 or 5.
-        foreach (ressourceSpawn woodSpawn in zones.GetComponentsInChildren<ressourceSpawn>())
+        foreach (ressourceSpawn spawn in zones.GetComponentsInChildren<ressourceSpawn>())
         {
-            woodSpawn.nombreMax = Random.Range(min, max);
+            spawn.nombreMax = Random.Range(min, max);
         }
     }
     // Update is called once per frame
