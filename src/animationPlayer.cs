@@ -13,7 +13,7 @@ public class animationPlayer : MonoBehaviour
 	
 	//Directions
 	private string orientation;
-	private string tmp;
+	private string lastOrientation;
 
 	//ajout prio
 	private int prio;
@@ -72,10 +72,10 @@ public class animationPlayer : MonoBehaviour
 		//On récupère l'orientation du joueur pour prendre la bonne animation
 		orientation = GetCardinalMouse ();
 
-		if (animationSprite.GetInteger ("Etat") != value || animationSprite.GetInteger ("Classe") != classP || tmp != orientation) {
+		if (animationSprite.GetInteger ("Etat") != value || animationSprite.GetInteger ("Classe") != classP || lastOrientation != orientation) {
 
 			setIntegers (value, classP);
-			tmp = orientation;
+			lastOrientation = orientation;
 			prio = value;
 			animationSprite.SetTrigger (orientation);
 		
@@ -97,9 +97,9 @@ public class animationPlayer : MonoBehaviour
 	public void setTrigger(){
 		orientation = GetCardinalMouse ();
 
-		if (orientation != tmp) {
+		if (orientation != lastOrientation) {
 			animationSprite.SetTrigger (orientation);
-			tmp = orientation;
+			lastOrientation = orientation;
 		}
 	}
 	public string GetCardinalMouse(){

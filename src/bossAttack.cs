@@ -76,8 +76,8 @@ public class bossAttack : MonoBehaviour {
             {
                 if (GetComponentInParent<bossEntity>().Life > 0)
                 {
-                    int a = Random.Range(0, 3);
-                    Player.GetComponent<Spell>().CheckSkill(spell[a], transform.GetInstanceID(), transform.parent.gameObject, 0);
+                    int attack = Random.Range(0, 3);
+                    Player.GetComponent<Spell>().CheckSkill(spell[attack], transform.GetInstanceID(), transform.parent.gameObject, 0);
                 }
             }
             yield return new WaitForSeconds(time);

@@ -94,16 +94,16 @@ public class bossEntity : MonoBehaviour {
         // The boss is always Neutre, whatever type was set before Start.
         type = "Neutre";
         // Range(0, 4) returns 0..3, giving each of the four essences a 1 in 4 chance.
-        int a = Random.Range(0, 4);
-        if (a == 0)
+        int ran = Random.Range(0, 4);
+        if (ran == 0)
         {
             drop = "EssenceWarrior";
         }
-        else if (a == 1)
+        else if (ran == 1)
         {
             drop = "EssenceHunter";
         }
-        else if (a == 2)
+        else if (ran == 2)
         {
             drop = "EssenceMage";
         }

@@ -9,7 +9,7 @@ public class ennemyAnimation : MonoBehaviour {
     private Animator animationSprite;
     private string orientation;
 
-    private string tmp;
+    private string lastOrientation;
     private int prio;
 
     private bool animationRun;
@@ -72,10 +72,10 @@ public class ennemyAnimation : MonoBehaviour {
         orientation = GetCardinalMouse();
         // The animator is only updated when the state or facing changes, so triggers are not fired
         // again every frame.
-        if (animationSprite.GetInteger("Etat") != value || tmp != orientation)
+        if (animationSprite.GetInteger("Etat") != value || lastOrientation != orientation)
         {
             setIntegers(value);
-            tmp = orientation;
+            lastOrientation = orientation;
             prio = value;
             animationSprite.SetTrigger(orientation);
             if (activeCoroutine)
@@ -100,10 +100,10 @@ public class ennemyAnimation : MonoBehaviour {
     public void setTrigger()
     {
         orientation = GetCardinalMouse();
-        if (orientation != tmp)
+        if (orientation != lastOrientation)
         {
             animationSprite.SetTrigger(orientation);
-            tmp = orientation;
+            lastOrientation = orientation;
         }
     }
 

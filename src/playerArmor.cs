@@ -94,9 +94,9 @@ public class playerArmor : MonoBehaviour {
 			// Releases once the stored total reaches half of the current life. At 80 life that is
 			// 40 stored, so low life triggers it sooner.
 			if (dommage_stock >= ((50*player_life)/100)) {
-				GameObject a = Instantiate (spell_armor, this.transform.position, Quaternion.identity);
-				a.GetComponent<playerArmor> ().stockBackDommage = dommage_stock;
-				a.GetComponent<playerArmor> ().player = this.gameObject;
+				GameObject zone = Instantiate (spell_armor, this.transform.position, Quaternion.identity);
+				zone.GetComponent<playerArmor> ().stockBackDommage = dommage_stock;
+				zone.GetComponent<playerArmor> ().player = this.gameObject;
 				// The stored total goes back to zero only after the zone carries it.
 				dommage_stock = 0;
 			}
