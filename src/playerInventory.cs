@@ -421,7 +421,7 @@ public class playerInventory : MonoBehaviour
 
     {
 
-        GameObject hudInstance = Instantiate(hud, transform.position, Quaternion.identity);
+        Instantiate(hud, transform.position, Quaternion.identity);
 
     }
 
