@@ -436,14 +436,7 @@ public class buildSkill : MonoBehaviour
                 }
                 // Each redraw sets the button from the current items, so a slot that became
                 // affordable is enabled again.
-                if (!interactable)
-                {
-                    refView.transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable = false;
-                }
-                else
-                {
-                    refView.transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable = true;
-                }
+                refView.transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable = interactable;
 
                 priceItemG.Add(priceItem);
 
@@ -545,14 +538,7 @@ public class buildSkill : MonoBehaviour
                         break;
                     }
                 }
-                if (!interactable)
-                {
-                    refView.transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable = false;
-                }
-                else
-                {
-                    refView.transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable = true;
-                }
+                refView.transform.GetChild(1).GetChild(0).GetComponent<Button>().interactable = interactable;
 
                 newType.Add(priceItem);
 
